@@ -1,0 +1,60 @@
+using System.Linq;
+using System.ComponentModel;
+
+namespace SocketTransfer.SDK
+{
+    public class WeChatPushSend : SocketBase
+    {
+        public WeChatPushSend(byte[] source, params int[] phases)
+            : base(source, new[] { 6, 20, 8, 4 }.Concat(phases).ToArray())
+        {
+        }
+        public WeChatPushSend(params int[] phases)
+            : this(new byte[phases.Sum() + 38], phases)
+        {
+        }
+
+        public byte[] ResetSize()
+        {
+            ExtendSource();
+            SetValue(0, Socket.Length(Source).ToString());
+            return Source;
+        }
+
+        #region 数据段
+
+        /// <summary>
+        /// 省份编码
+        /// </summary>
+        [Category("数据段")]
+        [Description("省份编码")]
+        public string PROVINCE_CODE
+        {
+            get { return GetValue(1); }
+            set { SetValue(1, value); }
+        }
+
+        /// <summary>
+        /// 分组类型
+        /// </summary>
+        [Category("数据段")]
+        [Description("分组类型")]
+        public int GROUP_TYPE
+        {
+            get { return string.IsNullOrEmpty(GetValue(2)) ? 0 : int.Parse(GetValue(2)); }
+            set { SetValue(2, value.ToString()); }
+        }
+
+        /// <summary>
+        /// 传输类型
+        /// </summary>
+        [Category("数据段")]
+        [Description("传输类型")]
+        public int ReceiveType
+        {
+            get { return string.IsNullOrEmpty(GetValue(3)) ? 0 : int.Parse(GetValue(3)); }
+            set { SetValue(3, value.ToString()); }
+        }
+        #endregion
+    }
+}
