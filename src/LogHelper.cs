@@ -38,7 +38,7 @@ namespace SocketTransfer.SDK
                 //日志名
                 LogName = (!string.IsNullOrEmpty(LogName) ? LogName : "日志_Send" + System.DateTime.Now.ToString("yyyyMMddHHmmss")) + ".log";
                 //日志路径
-                string FilePath = path + "\\" + LogName;
+                string FilePath = Path.Combine(path, LogName);
                 FileStream LogFile = new FileStream(FilePath, FileMode.OpenOrCreate);
                 //日志文件指针到结尾
                 LogFile.Seek(0, SeekOrigin.End);
@@ -77,7 +77,7 @@ namespace SocketTransfer.SDK
                 //日志名
                 LogName = (!string.IsNullOrEmpty(LogName) ? LogName : "日志_Receive" + System.DateTime.Now.ToString("yyyyMMddHHmmss")) + ".log";
                 //日志路径
-                string FilePath = path + "\\" + LogName;
+                string FilePath = Path.Combine(path, LogName);
                 FileStream LogFile = new FileStream(FilePath, FileMode.OpenOrCreate);
                 //日志文件指针到结尾
                 LogFile.Seek(0, SeekOrigin.End);
