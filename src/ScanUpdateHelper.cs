@@ -124,7 +124,7 @@ namespace SocketTransfer.SDK
             }
             catch (Exception ex)
             {
-                LogHelper.WriteSendLog("自动扫码上传失败:(" + dataType.ToString() + ")" + ex.Message, "日志_ScanUpdate" + DateTime.Now.ToString("yyyyMMdd")+".log", false);
+                LogHelper.WriteSendLog("自动扫码上传失败:(" + dataType.ToString() + ")" + ex.Message, "日志_ScanUpdate" + DateTime.Now.ToString("yyyyMMdd"), false);
             }
             return false;
         }

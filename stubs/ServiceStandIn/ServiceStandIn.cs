@@ -94,19 +94,28 @@ namespace SocketTransfer.StandIn
             return "not found";
         }
 
+        /// <summary>收到的每一段及其应答，测试据此核对</summary>
+        public readonly List<string> Received = new List<string>();
+
         private string ScanCodeUpdate(string actionData)
         {
             System.Collections.Specialized.NameValueCollection data = HttpUtility.ParseQueryString(actionData);
             string kind = data["CommoditySale_New"] != null ? "CommoditySale_New" : "EndAccount";
             int index = int.Parse(data["ScanIndex"] ?? "0"), count = int.Parse(data["ScanCount"] ?? "0");
-            Console.WriteLine("ScanCodeUpdate {0} {1}/{2} Length={3} RowCount={4} RecordCount={5} CheckCode={6}: {7}{8}",
-                kind, index, count, data["Length"], data["RowCount"], data["RecordCount"], data["CheckCode"], data[kind],
-                data["Personsell"] == null ? "" : " Personsell: " + data["Personsell"]);
             if (index == 1) parts.Clear();
             parts.Add(data[kind]);
-            if (index < count) return "received " + index + "/" + count;
-            string code = Md5Hex(string.Join(",", parts), 4, 8);
-            return code == data["CheckCode"] ? code : "check code mismatch: " + code;
+            string answer = "received " + index + "/" + count;
+            if (index >= count)
+            {
+                string code = Md5Hex(string.Join(",", parts), 4, 8);
+                answer = code == data["CheckCode"] ? code : "check code mismatch: " + code;
+            }
+            string line = string.Format("ScanCodeUpdate {0} {1}/{2} Length={3} RowCount={4} RecordCount={5} CheckCode={6}: {7}{8} => {9}",
+                kind, index, count, data["Length"], data["RowCount"], data["RecordCount"], data["CheckCode"], data[kind],
+                data["Personsell"] == null ? "" : " Personsell: " + data["Personsell"], answer);
+            Console.WriteLine(line);
+            Received.Add(line);
+            return answer;
         }
 
         private static string Error(int code, string message)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using SocketTransfer.SDK;
 using SocketTransfer.StandIn;
 using Xunit;
@@ -16,6 +17,15 @@ namespace SocketTransfer.SDK.Tests
     internal static class Support
     {
         private static ServiceStandIn standIn;
+
+        // Mono 的测试宿主里，第一次 HTTP 请求之后 AppSettings 就读不到了：先把设置读出来
+        private static readonly string[] exchange = ConfigurationManager.AppSettings["OracleConnStr"].Split(',');
+        private static readonly string[] storage = ConfigurationManager.AppSettings["OracleConnStrWeChat"].Split(',');
+
+        static Support()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(CommonHelper).TypeHandle);
+        }
 
         /// <summary>每个测试开始时调用：日志写到一个清空的测试目录（调用方设置 LogHelper.path 的方式）</summary>
         public static void NewLogFolder()
@@ -36,14 +46,12 @@ namespace SocketTransfer.SDK.Tests
         /// <summary>App.config 中 OracleConnStr 指向的库（stubs/start.sh 启动的替身）</summary>
         public static OracleHelper Exchange()
         {
-            string[] conn = ConfigurationManager.AppSettings["OracleConnStr"].Split(',');
-            return new OracleHelper(conn[0], conn[1], conn[2], conn[3]);
+            return new OracleHelper(exchange[0], exchange[1], exchange[2], exchange[3]);
         }
 
         public static OracleHelper Storage()
         {
-            string[] conn = ConfigurationManager.AppSettings["OracleConnStrWeChat"].Split(',');
-            return new OracleHelper(conn[0], conn[1], conn[2], conn[3]);
+            return new OracleHelper(storage[0], storage[1], storage[2], storage[3]);
         }
 
         /// <summary>本次运行独有的服务区码，避免与库中已有的行冲突</summary>
