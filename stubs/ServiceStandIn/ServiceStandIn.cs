@@ -25,6 +25,9 @@ namespace SocketTransfer.StandIn
         private readonly HashSet<string> tokens = new HashSet<string>();
         private int messageId;
 
+        /// <summary>Each scan-code part received, with its answer</summary>
+        public readonly List<string> Received = new List<string>();
+
         public ServiceStandIn(int port)
         {
             Url = "http://127.0.0.1:" + port;
@@ -93,9 +96,6 @@ namespace SocketTransfer.StandIn
             status = 404;
             return "not found";
         }
-
-        /// <summary>收到的每一段及其应答，测试据此核对</summary>
-        public readonly List<string> Received = new List<string>();
 
         private string ScanCodeUpdate(string actionData)
         {
