@@ -790,18 +790,24 @@ namespace SocketTransfer.SDK
             request.Method = "POST";
             request.ContentType = "application/json; charset=utf-8";
             request.ContentLength = Encoding.UTF8.GetByteCount(postDataStr);
-            StreamWriter writer = new StreamWriter(request.GetRequestStream());
-            writer.Write(postDataStr);
-            writer.Flush();
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            string encoding = response.ContentEncoding;
-            if (encoding == null || encoding.Length < 1)
+            using (StreamWriter writer = new StreamWriter(request.GetRequestStream()))
             {
-                encoding = "UTF-8"; //默认编码  
+                writer.Write(postDataStr);
+                writer.Flush();
             }
-            StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding(encoding));
-            string result = reader.ReadToEnd();
-            return result;
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            {
+                string encoding = response.ContentEncoding;
+                if (encoding == null || encoding.Length < 1)
+                {
+                    encoding = "UTF-8"; //默认编码  
+                }
+                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding(encoding)))
+                {
+                    string result = reader.ReadToEnd();
+                    return result;
+                }
+            }
         }
 
         /// <summary>

@@ -170,9 +170,23 @@ namespace SocketTransfer.SDK
            using (MemoryStream stream = new MemoryStream(Bytes))    
            {    
               IFormatter formatter = new BinaryFormatter();    
+               formatter.Binder = new StringArrayBinder();
                return formatter.Deserialize(stream);    
            }    
        }
+
+        //数据包只传字符串数组：其它类型不予创建
+        private sealed class StringArrayBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(string[]).FullName || typeName == typeof(string).FullName)
+                {
+                    return Type.GetType(typeName);
+                }
+                throw new SerializationException("非法数据类型:" + typeName);
+            }
+        }
 
         /// <summary>
         /// 赋值:泛型单个对象

@@ -39,13 +39,15 @@ namespace SocketTransfer.SDK
                 LogName = (!string.IsNullOrEmpty(LogName) ? LogName : "日志_Send" + System.DateTime.Now.ToString("yyyyMMddHHmmss")) + ".log";
                 //日志路径
                 string FilePath = Path.Combine(path, LogName);
-                FileStream LogFile = new FileStream(FilePath, FileMode.OpenOrCreate);
-                //日志文件指针到结尾
-                LogFile.Seek(0, SeekOrigin.End);
-                Byte[] DataByte = new UTF8Encoding().GetBytes(System.DateTime.Now + ":" + LogData + "\r\n");
-                LogFile.Write(DataByte, 0, DataByte.Length);
-                LogFile.Flush();
-                LogFile.Close();
+                using (FileStream LogFile = new FileStream(FilePath, FileMode.OpenOrCreate))
+                {
+                    //日志文件指针到结尾
+                    LogFile.Seek(0, SeekOrigin.End);
+                    Byte[] DataByte = new UTF8Encoding().GetBytes(System.DateTime.Now + ":" + LogData + "\r\n");
+                    LogFile.Write(DataByte, 0, DataByte.Length);
+                    LogFile.Flush();
+                    LogFile.Close();
+                }
             }
             catch
             {
@@ -78,13 +80,15 @@ namespace SocketTransfer.SDK
                 LogName = (!string.IsNullOrEmpty(LogName) ? LogName : "日志_Receive" + System.DateTime.Now.ToString("yyyyMMddHHmmss")) + ".log";
                 //日志路径
                 string FilePath = Path.Combine(path, LogName);
-                FileStream LogFile = new FileStream(FilePath, FileMode.OpenOrCreate);
-                //日志文件指针到结尾
-                LogFile.Seek(0, SeekOrigin.End);
-                Byte[] DataByte = new UTF8Encoding().GetBytes(System.DateTime.Now + ":" + LogData + "\r\n");
-                LogFile.Write(DataByte, 0, DataByte.Length);
-                LogFile.Flush();
-                LogFile.Close();
+                using (FileStream LogFile = new FileStream(FilePath, FileMode.OpenOrCreate))
+                {
+                    //日志文件指针到结尾
+                    LogFile.Seek(0, SeekOrigin.End);
+                    Byte[] DataByte = new UTF8Encoding().GetBytes(System.DateTime.Now + ":" + LogData + "\r\n");
+                    LogFile.Write(DataByte, 0, DataByte.Length);
+                    LogFile.Flush();
+                    LogFile.Close();
+                }
             }
             catch
             {

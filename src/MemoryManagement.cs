@@ -10,7 +10,7 @@ namespace SocketTransfer.SDK
     public class MemoryManagement
     {
         [DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")]
-        public static extern bool SetProcessWorkingSetSize(IntPtr process, int minSize, int maxSize);
+        public static extern bool SetProcessWorkingSetSize(IntPtr process, IntPtr minSize, IntPtr maxSize);
 
         //回收
         public static void GarbageCollect()
@@ -26,7 +26,7 @@ namespace SocketTransfer.SDK
             GarbageCollect();
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
             }
         }
     }

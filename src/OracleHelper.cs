@@ -299,6 +299,8 @@ namespace SocketTransfer.SDK
                     {
                         conn.Close();
                     }
+                    cmd.Dispose();
+                    tx.Dispose();
                 }
             }
         }
@@ -319,7 +321,7 @@ namespace SocketTransfer.SDK
                     OracleCommandBuilder oracleBuilder = new OracleCommandBuilder(da);
                     da.Update(dt);
                 }
-                catch (System.Data.OleDb.OleDbException ex)
+                catch (OracleException ex)
                 {
                     throw new Exception(ex.Message);
                 }

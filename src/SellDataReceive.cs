@@ -288,7 +288,7 @@ namespace SocketTransfer.SDK
             }
             set
             {
-                SetValue(20, value.ToString());
+                SetValue(20, value);
             }
         }
     }

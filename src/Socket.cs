@@ -82,7 +82,7 @@ namespace SocketTransfer.SDK
         public virtual bool Valid()
         {
 
-            if (_Phases.TakeWhile(p => p <= 0).Count() > 0) return false;
+            if (_Phases.Where(p => p <= 0).Count() > 0) return false;
 
             return true;
         }

@@ -24,7 +24,7 @@ namespace SocketTransfer.SDK
 
         public override bool Valid()
         {
-            if (!base.Valid() && this.Phases.Length < 2 && this.Phases[1] != 2)
+            if (!base.Valid() || this.Phases.Length < 2 && this.Phases[1] != 2)
                 return false;
 
             return true;

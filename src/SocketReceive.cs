@@ -20,6 +20,7 @@ namespace SocketTransfer.SDK
         public byte[] ResetSize()
         {
             ExtendSource();
+            RebuildSource();
             SetValue(0, Socket.Length(this.Source).ToString());
             return this.Source;
         }

@@ -17,6 +17,7 @@ namespace SocketTransfer.SDK
         public byte[] ResetSize()
         {
             ExtendSource();
+            RebuildSource();
             SetValue(0, Socket.Length(Source).ToString());
             return Source;
         }

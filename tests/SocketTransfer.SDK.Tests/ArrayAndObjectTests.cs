@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using SocketTransfer.SDK;
 using Xunit;
 
@@ -65,6 +67,9 @@ namespace SocketTransfer.SDK.Tests
 
             Assert.Null(EventsCommodityNew.DoEvent(new byte[] { 1, 2, 3 }));
             Assert.Contains("DoEvent(byte):", Support.ReceiveLog());
+
+            // 字符串数组以外的对象在反序列化时即被拒绝，不会被创建
+            Assert.Throws<SerializationException>(() => EventsCommodityNew.BytesToObject(EventsCommodityNew.ObjectToBytes(new List<string> { "99" })));
         }
 
         public class Shop

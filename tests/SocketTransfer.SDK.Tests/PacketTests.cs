@@ -58,8 +58,9 @@ namespace SocketTransfer.SDK.Tests
 
             Assert.Equal(936, tool.Encoding.CodePage);
             Assert.Equal(new[] { 0xB7, 0xFE, 0xCE, 0xF1, 0xC7, 0xF8 }, bytes.Skip(41 + 9).Take(6).Select(b => (int)b));
-            // 各段以空格补足宽度；包长 = 写入包长前的非零字节数：服务区码段 10 + 名称段 50
-            Assert.Equal(60, new TransferTool(bytes).Size);
+            // 各段以空格补足宽度；包长 = 末尾空段之前的字节数（含包长段与中间的空段），再算一次不变
+            Assert.Equal(41 + 9 + 50, new TransferTool(bytes).Size);
+            Assert.Equal(bytes, tool.ResetSize());
             Assert.Equal("服务区", new TransferTool(bytes).SERVERPART_NAME);
         }
 

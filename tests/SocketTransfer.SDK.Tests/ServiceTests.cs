@@ -32,11 +32,11 @@ namespace SocketTransfer.SDK.Tests
 
         private static string Date(DateTime time) { return "TO_DATE('" + time.ToString("yyyy-MM-dd HH:mm:ss") + "','YYYY-MM-DD HH24:MI:SS')"; }
 
-        /// <summary>产品运行在中文 Windows 上：src 以 DateTime.ToString() 拼出 'YYYY/MM/DD HH24:MI:SS'</summary>
-        private void UpLoadInChinese(int dataType, string url)
+        /// <summary>区域设置不影响查询：en-US 的日期不是年在前，且带 AM/PM</summary>
+        private void UpLoadInEnglish(int dataType, string url)
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("zh-CN");
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             try { ScanUpdateHelper.UpLoad(dataType, exchange, url); }
             finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
@@ -63,20 +63,22 @@ namespace SocketTransfer.SDK.Tests
         public void UpLoad3001PostsTheShopsSalesWithTheirCheckCode()
         {
             var (start, end) = Shops();
-            string cola = "C" + code.Substring(1), water = "W" + code.Substring(1);
+            string cola = "C" + code.Substring(1), water = "W" + code.Substring(1), juice = "J" + code.Substring(1);
             exchange.ExecuteSqlTran(new[]
             {
                 "INSERT INTO HIGHWAY_EXCHANGE.T_TRANSFER_SALE (TRANSFER_ID, SERVERPARTCODE, SHOPCODE, STARTDATE, ENDDATE) VALUES (1, '" + code + "', '101', " + Date(start) + ", " + Date(end) + ")",
                 "INSERT INTO HIGHWAY_EXCHANGE.T_COMMODITYEX VALUES ('" + code + "', '" + cola + "', 'COLA')",
                 "INSERT INTO HIGHWAY_EXCHANGE.T_COMMODITYEX VALUES ('" + code + "', '" + water + "', 'WATER')",
                 "INSERT INTO HIGHWAY_EXCHANGE.T_COMMODITYSALE_NEW VALUES (1, '" + cola + "', 2, 7, " + Date(end) + ")",
+                "INSERT INTO HIGHWAY_EXCHANGE.T_COMMODITYEX VALUES ('" + code + "', '" + juice + "', 'JUICE')",
+                "INSERT INTO HIGHWAY_EXCHANGE.T_COMMODITYSALE_NEW VALUES (3, '" + juice + "', 1, 3, " + Date(start) + ")",   // 时段开始时的销售
                 "INSERT INTO HIGHWAY_EXCHANGE.T_COMMODITYSALE VALUES (2, " + Date(start) + ", " + Date(end) + ", '" + code + "', '101', '" + water + "', 3, 6.5)"
             });
 
-            UpLoadInChinese(3001, Support.StandIn.Url);
+            UpLoadInEnglish(3001, Support.StandIn.Url);
 
             string upload = Uploads().Single();
-            string sale = code + "|101|" + start.ToString("yyyyMMddHHmmss") + "|" + end.ToString("yyyyMMddHHmmss") + "|COLA^2^7,WATER^3^6.5";
+            string sale = code + "|101|" + start.ToString("yyyyMMddHHmmss") + "|" + end.ToString("yyyyMMddHHmmss") + "|COLA^2^7,JUICE^1^3,WATER^3^6.5";
             Assert.StartsWith("ScanCodeUpdate CommoditySale_New 1/1 Length=" + sale.Length + " RowCount=1 RecordCount=1 CheckCode=", upload);
             Assert.Contains(": " + sale + " => ", upload);
             Assert.Matches("CheckCode=([0-9A-F]{16}): .* => \\1$", upload);
@@ -93,7 +95,7 @@ namespace SocketTransfer.SDK.Tests
                 "INSERT INTO T_ENDACCOUNT (ENDACCOUNT_ID, ENDACCOUNT_STARTDATE, ENDACCOUNT_DATE, SERVERPARTCODE, SHOPCODE, MACHINECODE, ENDPERSONCODE, TICKETCOUNT, TOTALCOUNT, TOTALSELLAMOUNT, TOTALOFFAMOUNT, CASH, CREDITCARD, TICKETBILL, VIPPERSON, COSTBILL, OTHERPAY, CASHPAY, FLAG) VALUES (6, " + Date(start) + ", " + Date(end) + ", '" + code + "', '101', '02', 'P2', 1, 1, 5, 0, 5, 0, 0, 0, 0, 0, 5, 2)"
             });
 
-            UpLoadInChinese(3002, Support.StandIn.Url);
+            UpLoadInEnglish(3002, Support.StandIn.Url);
 
             string[] uploads = Uploads();
             string times = start.ToString("yyyyMMddHHmmss") + "|" + end.ToString("yyyyMMddHHmmss");
@@ -110,7 +112,7 @@ namespace SocketTransfer.SDK.Tests
             Shops();
             exchange.ExcuteSql("INSERT INTO HIGHWAY_EXCHANGE.T_ENDACCOUNT_NEW (ENDACCOUNT_ID, STARTDATE, ENDDATE, SERVERPARTCODE, SHOPCODE) VALUES (1, SYSDATE, SYSDATE, '" + code + "', '101')");
 
-            UpLoadInChinese(3002, "http://127.0.0.1:9");
+            UpLoadInEnglish(3002, "http://127.0.0.1:9");
 
             Assert.Contains("自动扫码上传失败:(3002)", Support.Logs("日志_ScanUpdate" + DateTime.Now.ToString("yyyyMMdd") + ".log"));
         }
