@@ -159,8 +159,8 @@ namespace SocketTransfer.SDK
                     FROM  HIGHWAY_EXCHANGE.T_COMMODITYSALE_NEW A,
                                 HIGHWAY_EXCHANGE.T_COMMODITYEX B 
                     WHERE A.COMMODITY_CODE = B.COMMODITY_CODE AND 
-                        A.CREATE_DATE BETWEEN TO_DATE('" + Convert.ToDateTime(scdtGroup.Rows[i]["startdate"]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + @"','YYYY/MM/DD HH24:MI:SS') AND 
-                        TO_DATE('" + Convert.ToDateTime(scdtGroup.Rows[i]["enddate"]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + @"','YYYY/MM/DD HH24:MI:SS') AND 
+                        A.CREATE_DATE BETWEEN TO_DATE('" + SqlDate(scdtGroup.Rows[i]["startdate"]) + @"','YYYY/MM/DD HH24:MI:SS') AND 
+                        TO_DATE('" + SqlDate(scdtGroup.Rows[i]["enddate"]) + @"','YYYY/MM/DD HH24:MI:SS') AND 
                         B.SERVERPARTCODE = '" + SqlText(ServerCode) + @"' 
                     ORDER BY COMMODITYSALE_ID";
                 DataTable dt1 = oracleHelper.ExcuteSqlGetDataSet(sqlstr, "Template").Tables[0];
@@ -169,8 +169,8 @@ namespace SocketTransfer.SDK
                         A.TOTALSELLAMOUNT AS TOTAL_AMOUNT 
                     FROM  HIGHWAY_EXCHANGE.T_COMMODITYSALE A, 
                                 HIGHWAY_EXCHANGE.T_COMMODITYEX B 
-                    WHERE A.STARTDATE = TO_DATE('" + Convert.ToDateTime(scdtGroup.Rows[i]["startdate"]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + @"','YYYY/MM/DD HH24:MI:SS') AND 
-                        A.ENDDATE = TO_DATE('" + Convert.ToDateTime(scdtGroup.Rows[i]["enddate"]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + @"','YYYY/MM/DD HH24:MI:SS') AND 
+                    WHERE A.STARTDATE = TO_DATE('" + SqlDate(scdtGroup.Rows[i]["startdate"]) + @"','YYYY/MM/DD HH24:MI:SS') AND 
+                        A.ENDDATE = TO_DATE('" + SqlDate(scdtGroup.Rows[i]["enddate"]) + @"','YYYY/MM/DD HH24:MI:SS') AND 
                         A.SERVERPARTCODE = '" + SqlText(ServerCode) + @"' AND SHOPCODE = '" + SqlText(ShopCode) + @"' AND A.COMMODITY_CODE = B.COMMODITY_CODE 
                     ORDER BY COMMODITYSALE_ID";
                 DataTable dt2 = oracleHelper.ExcuteSqlGetDataSet(sqlstr, "Template").Tables[0];
@@ -354,8 +354,8 @@ namespace SocketTransfer.SDK
                         ENDPERSONCODE,'' AS PAYMENT_DETAILS 
                     FROM HIGHWAY_EXCHANGE.T_PERSONSELL 
                     WHERE SERVERPARTCODE = '" + SqlText(ServerCode) + @"' AND SHOPCODE = '" + SqlText(ShopCode) + @"' AND 
-                        STARTDATE >= TO_DATE('" + Convert.ToDateTime(dr["STARTDATE"]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + @"','YYYY/MM/DD HH24:MI:SS') AND 
-                        ENDDATE <= TO_DATE('" + Convert.ToDateTime(dr["ENDDATE"]).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + @"','YYYY/MM/DD HH24:MI:SS') 
+                        STARTDATE >= TO_DATE('" + SqlDate(dr["STARTDATE"]) + @"','YYYY/MM/DD HH24:MI:SS') AND 
+                        ENDDATE <= TO_DATE('" + SqlDate(dr["ENDDATE"]) + @"','YYYY/MM/DD HH24:MI:SS') 
                     ORDER BY PERSONSELL_ID ASC", "Template").Tables[0];
                 sdt = ConvertOraclTableToDoNetTable(sdt);
                 sdt2 = ConvertOraclTableToDoNetTable(sdt2);
@@ -473,6 +473,14 @@ namespace SocketTransfer.SDK
         private static string SqlText(string value)
         {
             return value == null ? "" : value.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// 日期转为与 'YYYY/MM/DD HH24:MI:SS' 相符的文本，不随区域设置变化
+        /// </summary>
+        private static string SqlDate(object value)
+        {
+            return Convert.ToDateTime(value).ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
