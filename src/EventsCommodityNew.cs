@@ -21,15 +21,15 @@ namespace SocketTransfer.SDK
                 if (Type == 1)
                 {
                     //反序列化
-                    string[] files =(string[])BytesToObject(_Receive);
-                    if (files == null || files.Length==0)
+                    string[] fields =(string[])BytesToObject(_Receive);
+                    if (fields == null || fields.Length==0)
                     {
                         LogHelper.WriteReceiveLog("非法数据包!", "", false);
                         return null;
                     }
                     else
                     {
-                        return ObjectToBytes(DoEvent(files));
+                        return ObjectToBytes(DoEvent(fields));
                     }
                 }
                 else
@@ -48,98 +48,98 @@ namespace SocketTransfer.SDK
         /// <summary>
         /// 处理方法：String数组数据返回String数组
         /// </summary>
-        /// <param name="_Receive"></param>
-        private static  string[] DoEvent(string[] files)
+        /// <param name="fields"></param>
+        private static  string[] DoEvent(string[] fields)
         {
-            string[] _Receive = null;
+            string[] _Send = null;
             try
             {
-                switch (int.Parse(files[0]))
+                switch (int.Parse(fields[0]))
                 {
                     case 0:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[21]; _Receive[2] = files[4];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[21]; _Send[2] = fields[4];
                         break;
                     case 1:
-                        _Receive = new string[4];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[2]; _Receive[3] = files[17];
+                        _Send = new string[4];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[2]; _Send[3] = fields[17];
                         break;
                     case 2:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[30]; _Receive[2] = files[2];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[30]; _Send[2] = fields[2];
                         break;
                     case 3:
-                        _Receive = new string[4];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[2]; _Receive[3] = files[3];
+                        _Send = new string[4];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[2]; _Send[3] = fields[3];
                         break;
                     case 4:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[41];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[41];
                         break;
                     case 5:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[15];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[15];
                         break;
                     case 7:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[files.Length - 2]; _Receive[2] = files[5];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[fields.Length - 2]; _Send[2] = fields[5];
                         break;
                     case 8:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[files.Length - 3]; _Receive[2] = files[3];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[fields.Length - 3]; _Send[2] = fields[3];
                         break;
                     case 9:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[8];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[8];
                         break;
                     case 10:
-                        _Receive = new string[4];
-                        _Receive[0] = files[0]; _Receive[1] = files[files.Length - 4]; _Receive[2] = files[files.Length - 2]; _Receive[3] = files[files.Length-1];
+                        _Send = new string[4];
+                        _Send[0] = fields[0]; _Send[1] = fields[fields.Length - 4]; _Send[2] = fields[fields.Length - 2]; _Send[3] = fields[fields.Length-1];
                         break;
                     case 11:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[files.Length - 3]; _Receive[2] = files[files.Length - 1];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[fields.Length - 3]; _Send[2] = fields[fields.Length - 1];
                         break;
                     case 12:
-                        _Receive = new string[4];
-                        _Receive[0] = files[0]; _Receive[1] = files[files.Length - 4]; _Receive[2] = files[files.Length - 2]; _Receive[3] = files[files.Length - 1];
+                        _Send = new string[4];
+                        _Send[0] = fields[0]; _Send[1] = fields[fields.Length - 4]; _Send[2] = fields[fields.Length - 2]; _Send[3] = fields[fields.Length - 1];
                         break;
                     case 20:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[24]; _Receive[2] = files[3];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[24]; _Send[2] = fields[3];
                         break;
                     case 21:
-                        _Receive = new string[3];
-                        _Receive[0] = files[0]; _Receive[1] = files[25]; _Receive[2] = files[3];
+                        _Send = new string[3];
+                        _Send[0] = fields[0]; _Send[1] = fields[25]; _Send[2] = fields[3];
                         break;
                     case 23:
-                        _Receive = new string[4];
-                        _Receive[0] = files[0]; _Receive[1] = files[4]; _Receive[2] = files[2]; _Receive[3] = files[19];
+                        _Send = new string[4];
+                        _Send[0] = fields[0]; _Send[1] = fields[4]; _Send[2] = fields[2]; _Send[3] = fields[19];
                         break;
                     case 24:
-                        _Receive = new string[2];
-                        _Receive[0] = files[0]; _Receive[1] = files[1];
+                        _Send = new string[2];
+                        _Send[0] = fields[0]; _Send[1] = fields[1];
                         break;
                     case 25:
-                        _Receive = new string[8];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[2]; _Receive[3] = files[3];
-                        _Receive[4] = files[4]; _Receive[5] = files[5]; _Receive[6] = files[6]; _Receive[7] = files[8];
+                        _Send = new string[8];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[2]; _Send[3] = fields[3];
+                        _Send[4] = fields[4]; _Send[5] = fields[5]; _Send[6] = fields[6]; _Send[7] = fields[8];
                         break;
                     case 26:
-                        _Receive = new string[8];
-                        _Receive[0] = files[0]; _Receive[1] = files[1]; _Receive[2] = files[7]; _Receive[3] = files[8];
-                        _Receive[4] = files[2]; _Receive[5] = files[3]; _Receive[6] = files[4]; _Receive[7] = files[6];
+                        _Send = new string[8];
+                        _Send[0] = fields[0]; _Send[1] = fields[1]; _Send[2] = fields[7]; _Send[3] = fields[8];
+                        _Send[4] = fields[2]; _Send[5] = fields[3]; _Send[6] = fields[4]; _Send[7] = fields[6];
                         break;
                     case 99:
-                        _Receive = files;//原样返回收到的数组
+                        _Send = fields;//原样返回收到的数组
                         break;
                     case 100:
-                        _Receive =files;//测试方法支持修改哦
-                        _Receive[1] = "Recieve";
-                        _Receive[2]=DateTime.Now.ToString();
+                        _Send =fields;//测试方法支持修改哦
+                        _Send[1] = "Recieve";
+                        _Send[2]=DateTime.Now.ToString();
                         break;
                     default:
-                        _Receive = files;
+                        _Send = fields;
                         break;
                 }
             }
@@ -147,7 +147,7 @@ namespace SocketTransfer.SDK
             {
                 LogHelper.WriteReceiveLog("DoEvent(string):"+ex.Message,"",false);	
             }
-            return _Receive;
+            return _Send;
         }
 
 

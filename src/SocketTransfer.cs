@@ -667,13 +667,13 @@ namespace SocketTransfer.SDK
 					}
 					break;
 					case 2:
-					using (WeChatPushReceive WeChatPushAnalyzeRFM = new WeChatPushReceive(_Receive))
+					using (WeChatPushReceive Wr = new WeChatPushReceive(_Receive))
 					{
-						if (!WeChatPushAnalyzeRFM.Valid())
+						if (!Wr.Valid())
 						{
 							throw new Exception("非法数据包!");
 						}
-						switch (WeChatPushAnalyzeRFM.ReceiveType)
+						switch (Wr.ReceiveType)
 						{
 							case 4:
 							using (WeChatPushDetailReceive _WeChatPushDetailReceive = new WeChatPushDetailReceive(_Receive))
