@@ -436,7 +436,7 @@ namespace SocketTransfer.SDK
                 throw new ArgumentException("表名不合法", "tableName");
             }
             //查询具体表的数据集，通过填充daatable查询结构并修复数据类型
-            DataTable schematble = this.ExcuteSqlGetDataSet("Select * from " + tableName + " where 1=2", "temp").Tables[0];
+            DataTable schemaTable = this.ExcuteSqlGetDataSet("Select * from " + tableName + " where 1=2", "temp").Tables[0];
             bool IsFixKey = false; //表中的主键是否已修复
             foreach (DataRow dtRow in dataTable.Rows)
             {
@@ -454,7 +454,7 @@ namespace SocketTransfer.SDK
                     dtRow["Column_Comment"] = dtRow["Column_Name"];	//如果注释没有，则使用字段的名称
                 }
 
-                foreach (DataColumn column in schematble.Columns)//如果字段名相同，则数据类型就换成后台
+                foreach (DataColumn column in schemaTable.Columns)//如果字段名相同，则数据类型就换成后台
                 {
                  
                         if (dtRow["Column_Name"].ToString().ToLower()== column.ColumnName.ToLower()) 

@@ -174,8 +174,8 @@ namespace SocketTransfer.SDK
                         A.SERVERPARTCODE = '" + SqlText(ServerCode) + @"' AND SHOPCODE = '" + SqlText(ShopCode) + @"' AND A.COMMODITY_CODE = B.COMMODITY_CODE 
                     ORDER BY COMMODITYSALE_ID";
                 DataTable dt2 = oracleHelper.ExcuteSqlGetDataSet(sqlstr, "Template").Tables[0];
-                dt1 = ConvertOraclTableToDoNetTable(dt1);
-                dt2 = ConvertOraclTableToDoNetTable(dt2);
+                dt1 = ConvertOracleTableToDotNetTable(dt1);
+                dt2 = ConvertOracleTableToDotNetTable(dt2);
                 dt1.Merge(dt2);
                 for (int ii = 0; ii < dt1.Rows.Count; ii++)
                 {
@@ -267,8 +267,8 @@ namespace SocketTransfer.SDK
                     NVL(A.TRANSFER_STATE,0) < 9 
                 ORDER BY A.ENDACCOUNT_DATE ASC"
                 , "Template").Tables[0];
-            scdt = ConvertOraclTableToDoNetTable(scdt);
-            scdt2 = ConvertOraclTableToDoNetTable(scdt2);
+            scdt = ConvertOracleTableToDotNetTable(scdt);
+            scdt2 = ConvertOracleTableToDotNetTable(scdt2);
             scdt.Merge(scdt2);
             foreach (DataRow dr in scdt.Rows)
             {
@@ -357,8 +357,8 @@ namespace SocketTransfer.SDK
                         STARTDATE >= TO_DATE('" + SqlDate(dr["STARTDATE"]) + @"','YYYY/MM/DD HH24:MI:SS') AND 
                         ENDDATE <= TO_DATE('" + SqlDate(dr["ENDDATE"]) + @"','YYYY/MM/DD HH24:MI:SS') 
                     ORDER BY PERSONSELL_ID ASC", "Template").Tables[0];
-                sdt = ConvertOraclTableToDoNetTable(sdt);
-                sdt2 = ConvertOraclTableToDoNetTable(sdt2);
+                sdt = ConvertOracleTableToDotNetTable(sdt);
+                sdt2 = ConvertOracleTableToDotNetTable(sdt2);
                 sdt.Merge(sdt2);
                 foreach (DataRow dr2 in sdt.Rows)
                 {
@@ -488,7 +488,7 @@ namespace SocketTransfer.SDK
         /// </summary>
         /// <param name="table"></param>
         /// <returns></returns>
-        private static DataTable ConvertOraclTableToDoNetTable(DataTable table)
+        private static DataTable ConvertOracleTableToDotNetTable(DataTable table)
         {
             DataTable tmp = new DataTable();
             foreach (DataColumn col in table.Columns)
