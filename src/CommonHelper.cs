@@ -804,8 +804,7 @@ namespace SocketTransfer.SDK
                 }
                 using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding(encoding)))
                 {
-                    string result = reader.ReadToEnd();
-                    return result;
+                    return reader.ReadToEnd();
                 }
             }
         }

@@ -109,8 +109,7 @@ namespace SocketTransfer.SDK
                         {
                             System.IO.Stream respStream = wr.GetResponseStream();
                             System.IO.StreamReader reader = new System.IO.StreamReader(respStream);
-                            string json = reader.ReadToEnd();
-                            retString = json;
+                            retString = reader.ReadToEnd();
                         }
                         if (retString==checkCode)
                         {
