@@ -705,8 +705,6 @@ namespace SocketTransfer.SDK
             {
                 if (p.MainModule.ModuleName == ProcName)
                 {
-                    string Version = p.MainModule.FileVersionInfo.FileVersion;
-
                     ProcState = true;
                     break;
                 }
@@ -725,8 +723,6 @@ namespace SocketTransfer.SDK
             {
                 if (p.MainModule.ModuleName == ProcName)
                 {
-                    string Version = p.MainModule.FileVersionInfo.FileVersion;
-
                     p.Kill();
                 }
             }
@@ -756,8 +752,6 @@ namespace SocketTransfer.SDK
             {
                 if (p.MainModule.ModuleName == ProcName)
                 {
-                    string Version = p.MainModule.FileVersionInfo.FileVersion;
-
                     p.Kill();
                 }
             }
